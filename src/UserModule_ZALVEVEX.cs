@@ -200,7 +200,7 @@ namespace UserModule_ZALVEVEX
                         __context__.SourceCodeLine = 270;
                         DXCLIENT.MonitorInputMonitoringAnalogErr(channel, (ushort)1);
                         __context__.SourceCodeLine = 272;
-                        DXCLIENT.ReadInputMonitoringDante(channel);
+                        DXCLIENT.ReadInputMonitoringDanteErr(channel);
                         __context__.SourceCodeLine = 273;
                         DXCLIENT.MonitorInputMonitoringDanteErr(channel, (ushort)1);
                     }
