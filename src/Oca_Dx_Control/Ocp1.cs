@@ -100,10 +100,20 @@ namespace Oca_Dx_Control
     {
         readonly List<byte> bytes = new();
 
-        public void Add(byte[] data, int count) => bytes.AddRange(data.Take(count));
+        /// <summary>Hands each whole PDU read from the stream, sync byte included, to handle, until the stream ends.</summary>
+        public static void Read(Stream stream, Action<byte[]> handle)
+        {
+            var buffer = new OcaPduBuffer();
+            var data = new byte[4096];
+            for (int n; (n = stream.Read(data, 0, data.Length)) > 0;)
+            {
+                buffer.bytes.AddRange(data.Take(n));
+                for (byte[] pdu; (pdu = buffer.Next()) != null;) handle(pdu);
+            }
+        }
 
         /// <summary>The next whole PDU, sync byte included, or null until one has come in full.</summary>
-        public byte[] Next()
+        byte[] Next()
         {
             int sync = bytes.IndexOf(Ocp1.Sync);
             bytes.RemoveRange(0, sync < 0 ? bytes.Count : sync);

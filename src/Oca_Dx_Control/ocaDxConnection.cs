@@ -81,17 +81,7 @@ namespace Oca_Dx_Control
 
         void Receive(TcpClient c, int gen)
         {
-            var buffer = new OcaPduBuffer();
-            var data = new byte[4096];
-            try
-            {
-                var stream = c.GetStream();
-                for (int n; (n = stream.Read(data, 0, data.Length)) > 0;)
-                {
-                    buffer.Add(data, n);
-                    for (byte[] pdu; (pdu = buffer.Next()) != null;) Handle(pdu);
-                }
-            }
+            try { OcaPduBuffer.Read(c.GetStream(), Handle); }
             catch (Exception e) { if (Current(gen)) Log(0, "link to {0}: {1}", IpAddress, e.Message); }
             c.Close();
             lock (sync)

@@ -97,23 +97,16 @@ public class DxAmplifier : IDisposable
 
     void Serve(Link link)
     {
-        var buffer = new OcaPduBuffer();
-        var data = new byte[4096];
         try
         {
-            var stream = link.Client.GetStream();
-            for (int n; (n = stream.Read(data, 0, data.Length)) > 0;)
+            OcaPduBuffer.Read(link.Client.GetStream(), pdu =>
             {
-                buffer.Add(data, n);
-                for (byte[] pdu; (pdu = buffer.Next()) != null;)
-                {
-                    var messages = Ocp1.Messages(pdu, out byte type);
-                    if (type == Ocp1.KeepAlive && !keepAliveMuted) Send(link, Ocp1.Pdu(Ocp1.KeepAlive, Ocp1.Encode(messages[0].U16())));
-                    if (type > Ocp1.CommandResponseRequired) continue;
-                    var responses = messages.Select(m => Execute(link, m)).ToArray();
-                    if (type == Ocp1.CommandResponseRequired) Send(link, Ocp1.Pdu(Ocp1.Response, responses));
-                }
-            }
+                var messages = Ocp1.Messages(pdu, out byte type);
+                if (type == Ocp1.KeepAlive && !keepAliveMuted) Send(link, Ocp1.Pdu(Ocp1.KeepAlive, Ocp1.Encode(messages[0].U16())));
+                if (type > Ocp1.CommandResponseRequired) return;
+                var responses = messages.Select(m => Execute(link, m)).ToArray();
+                if (type == Ocp1.CommandResponseRequired) Send(link, Ocp1.Pdu(Ocp1.Response, responses));
+            });
         }
         catch (Exception) { }
         lock (sync) links.Remove(link);
