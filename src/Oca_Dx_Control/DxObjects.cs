@@ -36,6 +36,9 @@ namespace Oca_Dx_Control
 
         public static (string Name, ushort Number, ushort Step, OcaClass Class) Entry(string name) => Table.First(e => e.Name == name);
 
+        /// <summary>How many objects an entry stands for: one for each of the four channels or inputs, or one for the device.</summary>
+        public static int Count((string Name, ushort Number, ushort Step, OcaClass Class) e) => e.Step == 0 ? 1 : 4;
+
         /// <summary>The object's number for the model code and the channel or input (1-4).</summary>
         public static uint Number(uint model, string name, int k)
         {

@@ -172,7 +172,7 @@ namespace Oca_Dx_Control
         void Add(string name, Action<int, OcaReader> deliver)
         {
             var entry = DxObjects.Entry(name);
-            for (int k = 1; k <= (entry.Step == 0 ? 1 : 4); k++)
+            for (int k = 1; k <= DxObjects.Count(entry); k++)
             {
                 int channel = k;
                 objects[DxObjects.Number(model, name, k)] = (entry.Class, r => deliver(channel, r));

@@ -27,7 +27,7 @@ public class DxAmplifier : IDisposable
     {
         this.model = model;
         foreach (var e in DxObjects.Table)
-            for (int k = 1; k <= (e.Step == 0 ? 1 : 4); k++)
+            for (int k = 1; k <= DxObjects.Count(e); k++)
                 values[DxObjects.Number(model, e.Name, k)] = (e.Class, Initial(e.Class, e.Name, k));
         listener = new TcpListener(IPAddress.Loopback, port);
     }
