@@ -117,12 +117,12 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 210;
                 GAIN_UNSCALED = (short)(GAIN_UNSCALED * Functions.ToSignedLongInteger(-1));
                 __context__.SourceCodeLine = 211;
-                ((CrestronString)GAINTEXT_FB[CHAN]).UpdateValue("-" + Functions.ItoA(Divide((int)GAIN_UNSCALED, 10)) + "." + Functions.ItoA(Mod((int)GAIN_UNSCALED, 10)) + " dB");
+                GAINTEXT_FB[CHAN].UpdateValue("-" + Functions.ItoA(Divide(GAIN_UNSCALED, 10)) + "." + Functions.ItoA(Mod(GAIN_UNSCALED, 10)) + " dB");
                 return;
             }
 
             __context__.SourceCodeLine = 215;
-            ((CrestronString)GAINTEXT_FB[CHAN]).UpdateValue("+" + Functions.ItoA(Divide((int)GAIN_UNSCALED, 10)) + "." + Functions.ItoA(Mod((int)GAIN_UNSCALED, 10)) + " dB");
+            GAINTEXT_FB[CHAN].UpdateValue("+" + Functions.ItoA(Divide(GAIN_UNSCALED, 10)) + "." + Functions.ItoA(Mod(GAIN_UNSCALED, 10)) + " dB");
         }
 
         private void PROCESS_ON_CONNECT_FB(SplusExecutionContext __context__, ushort VAL)
@@ -138,50 +138,50 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 231;
                 DXCLIENT.ReadDeviceObjects();
                 __context__.SourceCodeLine = 232;
-                DXCLIENT.MonitorDeviceObjects((ushort)1);
+                DXCLIENT.MonitorDeviceObjects(1);
 
                 __context__.SourceCodeLine = 235;
                 for (ushort channel = 1; channel <= ENABLE_CHANNEL_NUMBER; channel++)
                 {
                     __context__.SourceCodeLine = 237;
-                    Print("Monitoring Enable   {0:d}\r\n", (short)channel);
+                    Print("Monitoring Enable   {0:d}\r\n", channel);
 
                     __context__.SourceCodeLine = 239;
                     if (Functions.TestForTrue(ENABLE_CHANNELCONTROL.Value))
                     {
                         __context__.SourceCodeLine = 241;
-                        DXCLIENT.ReadChannelMute((int)channel);
+                        DXCLIENT.ReadChannelMute(channel);
                         __context__.SourceCodeLine = 242;
-                        DXCLIENT.MonitorChannelMute((int)channel, (ushort)1);
+                        DXCLIENT.MonitorChannelMute(channel, 1);
                         __context__.SourceCodeLine = 243;
-                        DXCLIENT.ReadChannelGain((int)channel);
+                        DXCLIENT.ReadChannelGain(channel);
                         __context__.SourceCodeLine = 244;
-                        DXCLIENT.MonitorChannelGain((int)channel, (ushort)1);
+                        DXCLIENT.MonitorChannelGain(channel, 1);
                         __context__.SourceCodeLine = 245;
-                        DXCLIENT.ReadChannelName((int)channel);
+                        DXCLIENT.ReadChannelName(channel);
                         __context__.SourceCodeLine = 246;
-                        DXCLIENT.MonitorChannelName((int)channel, (ushort)1);
+                        DXCLIENT.MonitorChannelName(channel, 1);
                         __context__.SourceCodeLine = 247;
-                        DXCLIENT.ReadChannelError((int)channel);
+                        DXCLIENT.ReadChannelError(channel);
                         __context__.SourceCodeLine = 248;
-                        DXCLIENT.MonitorChannelError((int)channel, (ushort)1);
+                        DXCLIENT.MonitorChannelError(channel, 1);
                         __context__.SourceCodeLine = 249;
-                        DXCLIENT.ReadChannelErrorText((int)channel);
+                        DXCLIENT.ReadChannelErrorText(channel);
                         __context__.SourceCodeLine = 250;
-                        DXCLIENT.MonitorChannelErrorText((int)channel, (ushort)1);
+                        DXCLIENT.MonitorChannelErrorText(channel, 1);
                         __context__.SourceCodeLine = 251;
-                        DXCLIENT.ReadChannelAmpTemperatur((int)channel);
+                        DXCLIENT.ReadChannelAmpTemperatur(channel);
                         __context__.SourceCodeLine = 252;
-                        DXCLIENT.MonitorChannelAmpTemperature((int)channel, (ushort)1);
+                        DXCLIENT.MonitorChannelAmpTemperature(channel, 1);
                     }
 
                     __context__.SourceCodeLine = 254;
                     if (Functions.TestForTrue(ENABLE_LOAD_MONITORING.Value))
                     {
                         __context__.SourceCodeLine = 256;
-                        DXCLIENT.ReadLoadMonitoring((int)channel);
+                        DXCLIENT.ReadLoadMonitoring(channel);
                         __context__.SourceCodeLine = 257;
-                        DXCLIENT.MonitorLoadMonitoring((int)channel, (ushort)1);
+                        DXCLIENT.MonitorLoadMonitoring(channel, 1);
                     }
 
                     __context__.SourceCodeLine = 259;
@@ -190,19 +190,19 @@ namespace UserModule_ZALVEVEX
                         __context__.SourceCodeLine = 262;
                         DXCLIENT.ReadInputMonitoringAnalog(channel);
                         __context__.SourceCodeLine = 263;
-                        DXCLIENT.MonitorInputMonitoringAnalog(channel, (ushort)1);
+                        DXCLIENT.MonitorInputMonitoringAnalog(channel, 1);
                         __context__.SourceCodeLine = 265;
                         DXCLIENT.ReadInputMonitoringDante(channel);
                         __context__.SourceCodeLine = 266;
-                        DXCLIENT.MonitorInputMonitoringDante(channel, (ushort)1);
+                        DXCLIENT.MonitorInputMonitoringDante(channel, 1);
                         __context__.SourceCodeLine = 269;
                         DXCLIENT.ReadInputMonitoringAnalogErr(channel);
                         __context__.SourceCodeLine = 270;
-                        DXCLIENT.MonitorInputMonitoringAnalogErr(channel, (ushort)1);
+                        DXCLIENT.MonitorInputMonitoringAnalogErr(channel, 1);
                         __context__.SourceCodeLine = 272;
                         DXCLIENT.ReadInputMonitoringDanteErr(channel);
                         __context__.SourceCodeLine = 273;
-                        DXCLIENT.MonitorInputMonitoringDanteErr(channel, (ushort)1);
+                        DXCLIENT.MonitorInputMonitoringDanteErr(channel, 1);
                     }
 
                     __context__.SourceCodeLine = 235;
@@ -212,7 +212,7 @@ namespace UserModule_ZALVEVEX
                 if (Functions.TestForTrue(ENABLE_KEEPALIVE.Value))
                 {
                     __context__.SourceCodeLine = 280;
-                    ((ocaDxConnection)DXCLIENT).KeepAlive((ushort)1);
+                    DXCLIENT.KeepAlive(1);
                 }
 
                 __context__.SourceCodeLine = 282;
@@ -224,7 +224,7 @@ namespace UserModule_ZALVEVEX
             if (Functions.TestForTrue(ENABLE_KEEPALIVE.Value))
             {
                 __context__.SourceCodeLine = 290;
-                ((ocaDxConnection)DXCLIENT).KeepAlive((ushort)0);
+                DXCLIENT.KeepAlive(0);
             }
 
             __context__.SourceCodeLine = 293;
@@ -244,7 +244,7 @@ namespace UserModule_ZALVEVEX
                 __LocalWait__.RemoveFromList();
 
                 __context__.SourceCodeLine = 297;
-                ((ocaDxConnection)DXCLIENT).TcpConnect((ushort)1);
+                DXCLIENT.TcpConnect(1);
                 __context__.SourceCodeLine = 298;
                 Print("Reconnecting on  \r\n");
             }
@@ -325,7 +325,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 324;
-                ((CrestronString)DEVICEERRORTEXT__DOLLAR___FB).UpdateValue(DX_TEXT.ToString());
+                DEVICEERRORTEXT__DOLLAR___FB.UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -336,7 +336,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 325;
-                ((CrestronString)DEVICENAME__DOLLAR___FB).UpdateValue(DX_TEXT.ToString());
+                DEVICENAME__DOLLAR___FB.UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -435,7 +435,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 334;
-                ((CrestronString)CHANNELNAMETEXT__DOLLAR___FB[1]).UpdateValue(DX_TEXT.ToString());
+                CHANNELNAMETEXT__DOLLAR___FB[1].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -446,7 +446,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 335;
-                ((CrestronString)CHANNELNAMETEXT__DOLLAR___FB[2]).UpdateValue(DX_TEXT.ToString());
+                CHANNELNAMETEXT__DOLLAR___FB[2].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -457,7 +457,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 336;
-                ((CrestronString)CHANNELNAMETEXT__DOLLAR___FB[3]).UpdateValue(DX_TEXT.ToString());
+                CHANNELNAMETEXT__DOLLAR___FB[3].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -468,7 +468,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 337;
-                ((CrestronString)CHANNELNAMETEXT__DOLLAR___FB[4]).UpdateValue(DX_TEXT.ToString());
+                CHANNELNAMETEXT__DOLLAR___FB[4].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -523,7 +523,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 342;
-                ((CrestronString)CHANNELERRORTEXT__DOLLAR___FB[1]).UpdateValue(DX_TEXT.ToString());
+                CHANNELERRORTEXT__DOLLAR___FB[1].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -534,7 +534,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 343;
-                ((CrestronString)CHANNELERRORTEXT__DOLLAR___FB[2]).UpdateValue(DX_TEXT.ToString());
+                CHANNELERRORTEXT__DOLLAR___FB[2].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -545,7 +545,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 344;
-                ((CrestronString)CHANNELERRORTEXT__DOLLAR___FB[3]).UpdateValue(DX_TEXT.ToString());
+                CHANNELERRORTEXT__DOLLAR___FB[3].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -556,7 +556,7 @@ namespace UserModule_ZALVEVEX
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 __context__.SourceCodeLine = 345;
-                ((CrestronString)CHANNELERRORTEXT__DOLLAR___FB[4]).UpdateValue(DX_TEXT.ToString());
+                CHANNELERRORTEXT__DOLLAR___FB[4].UpdateValue(DX_TEXT.ToString());
             }
             finally { ObjectFinallyHandler(); }
         }
@@ -857,7 +857,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 390;
                 CONNECT_FB.Value = 1;
                 __context__.SourceCodeLine = 391;
-                ((ocaDxConnection)DXCLIENT).TcpConnect((ushort)1);
+                DXCLIENT.TcpConnect(1);
             }
             catch (Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(__SignalEventArg__); }
@@ -874,7 +874,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 396;
                 CONNECT_FB.Value = 0;
                 __context__.SourceCodeLine = 397;
-                ((ocaDxConnection)DXCLIENT).TcpConnect((ushort)0);
+                DXCLIENT.TcpConnect(0);
             }
             catch (Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(__SignalEventArg__); }
@@ -891,7 +891,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 403;
                 POWER_FB.Value = (ushort)(POWER_FB.Value ^ 1);
                 __context__.SourceCodeLine = 404;
-                DXCLIENT.Power((ushort)POWER_FB.Value);
+                DXCLIENT.Power(POWER_FB.Value);
             }
             catch (Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(__SignalEventArg__); }
@@ -911,7 +911,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 413;
                 MUTE_FB[CHAN].Value = (ushort)(MUTE_FB[CHAN].Value ^ 1);
                 __context__.SourceCodeLine = 414;
-                DXCLIENT.SetChannelMute(CHAN, (ushort)MUTE_FB[CHAN].Value);
+                DXCLIENT.SetChannelMute(CHAN, MUTE_FB[CHAN].Value);
             }
             catch (Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(__SignalEventArg__); }
@@ -956,7 +956,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 438;
                 INPUTMONANALOG_FB[CHAN].Value = (ushort)(INPUTMONANALOG_FB[CHAN].Value ^ 1);
                 __context__.SourceCodeLine = 439;
-                DXCLIENT.EnableInputMonitoringA(CHAN, (ushort)INPUTMONANALOG_FB[CHAN].Value);
+                DXCLIENT.EnableInputMonitoringA(CHAN, INPUTMONANALOG_FB[CHAN].Value);
             }
             catch (Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(__SignalEventArg__); }
@@ -976,7 +976,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 447;
                 INPUTMONDANTE_FB[CHAN].Value = (ushort)(INPUTMONDANTE_FB[CHAN].Value ^ 1);
                 __context__.SourceCodeLine = 448;
-                DXCLIENT.EnableInputMonitoringDante(CHAN, (ushort)INPUTMONDANTE_FB[CHAN].Value);
+                DXCLIENT.EnableInputMonitoringDante(CHAN, INPUTMONDANTE_FB[CHAN].Value);
             }
             catch (Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(__SignalEventArg__); }
@@ -996,7 +996,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 457;
                 LOADMON_FB[CHAN].Value = (ushort)(LOADMON_FB[CHAN].Value ^ 1);
                 __context__.SourceCodeLine = 458;
-                DXCLIENT.EnableLoadMon(CHAN, (ushort)LOADMON_FB[CHAN].Value);
+                DXCLIENT.EnableLoadMon(CHAN, LOADMON_FB[CHAN].Value);
             }
             catch (Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(__SignalEventArg__); }
@@ -1016,21 +1016,21 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 469;
                 DXCLIENT.SetDeviceGuid(AMPLIFIER_MODEL.Value);
                 __context__.SourceCodeLine = 471;
-                ((ocaDxConnection)DXCLIENT).IpAddress = IP_ADDRESS.ToString();
+                DXCLIENT.IpAddress = IP_ADDRESS.ToString();
                 __context__.SourceCodeLine = 472;
-                ((CrestronString)IP_TEXT__DOLLAR___FB).UpdateValue((CrestronString)IP_ADDRESS);
+                IP_TEXT__DOLLAR___FB.UpdateValue(IP_ADDRESS);
 
                 __context__.SourceCodeLine = 474;
                 if (Functions.TestForTrue(ENABLE_LOGGING.Value))
                 {
                     __context__.SourceCodeLine = 476;
-                    ((ocaDxConnection)DXCLIENT).LoggerEnable();
+                    DXCLIENT.LoggerEnable();
                     __context__.SourceCodeLine = 477;
-                    ((ocaDxConnection)DXCLIENT).LoggerSetLogLevel(LOGGINGLEVEL.Value);
+                    DXCLIENT.LoggerSetLogLevel(LOGGINGLEVEL.Value);
                 }
 
                 __context__.SourceCodeLine = 481;
-                ((ocaDxConnection)DXCLIENT).OnConnect = new ocaDxConnection.signature_OnConnect(SP_ONCONNECT);
+                DXCLIENT.OnConnect = new ocaDxConnection.signature_OnConnect(SP_ONCONNECT);
                 __context__.SourceCodeLine = 482;
                 DXCLIENT.OnPower = new ocaDxDevice.signature_OnPower(SP_ONPOWER);
                 __context__.SourceCodeLine = 483;
@@ -1124,7 +1124,7 @@ namespace UserModule_ZALVEVEX
                 __context__.SourceCodeLine = 529;
                 DXCLIENT.OnInputMonitoring_Dante_Err_Dante4 = new ocaDxDevice.signatur_OnInputMonitoring_Dante_Err(SP_ONINPUTMONITORING_DANTE_ERR_DANTE4);
                 __context__.SourceCodeLine = 531;
-                ((ocaDxConnection)DXCLIENT).OnKeepAllive = new ocaDxConnection.signatur_OnKeepAllive(SP_ONKEEPALIVE);
+                DXCLIENT.OnKeepAllive = new ocaDxConnection.signatur_OnKeepAllive(SP_ONKEEPALIVE);
                 __context__.SourceCodeLine = 532;
                 DXCLIENT.OnChannelTemperaturA = new ocaDxDevice.signatur_OnChannelTemperatur(SP_ONCHANNELTEMPERATURA);
                 __context__.SourceCodeLine = 533;
@@ -1135,7 +1135,7 @@ namespace UserModule_ZALVEVEX
                 DXCLIENT.OnChannelTemperaturD = new ocaDxDevice.signatur_OnChannelTemperatur(SP_ONCHANNELTEMPERATURD);
 
                 __context__.SourceCodeLine = 537;
-                ((ocaDxConnection)DXCLIENT).initialize();
+                DXCLIENT.initialize();
                 __context__.SourceCodeLine = 539;
                 DXCLIENT.InitDeviceObjects();
 
