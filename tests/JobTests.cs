@@ -1,4 +1,4 @@
-// One test a job of shared/jobs.md: the module as the processor runs it (example/Processor.cs), against the stand-in amplifier.
+// One test a job of the module, run as the processor runs it (example/Processor.cs) against the stand-in amplifier.
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -48,7 +48,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job1_ConnectsDisconnectsAndReconnectsWhileConnectIsHeld()
+    public void ConnectsDisconnectsAndReconnectsWhileConnectIsHeld()
     {
         Connect();
         Assert.Equal("1", processor.Get("CONNECT_FB"));
@@ -62,7 +62,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job2_DeviceStatusIsReadAtConnectAndFollowed()
+    public void DeviceStatusIsReadAtConnectAndFollowed()
     {
         amplifier.Command("deverrortext Fan");
         Connect();
@@ -81,7 +81,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job3_PowerToggles()
+    public void PowerToggles()
     {
         Connect();
         Press("POWER");
@@ -92,7 +92,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job4_ChannelMuteToggles()
+    public void ChannelMuteToggles()
     {
         Connect();
         Press("MUTE[2]");
@@ -105,7 +105,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job5_ChannelGainInTenthsOfADecibel()
+    public void ChannelGainInTenthsOfADecibel()
     {
         Connect();
         processor.Set("GAIN[1]", "-125");
@@ -118,7 +118,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job6_ChannelNameErrorAndTemperature()
+    public void ChannelNameErrorAndTemperature()
     {
         amplifier.Command("errortext 1 Load");
         Connect();
@@ -136,7 +136,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job7_LoadMonitoringToggles()
+    public void LoadMonitoringToggles()
     {
         Connect();
         Press("LOADMON[3]");
@@ -147,7 +147,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job8_InputMonitoringTogglesAndErrors()
+    public void InputMonitoringTogglesAndErrors()
     {
         amplifier.Command("danteerr 4 1");
         Connect();
@@ -165,7 +165,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job9_KeepAlivePulsesAndDropsTheLinkWhenUnanswered()
+    public void KeepAlivePulsesAndDropsTheLinkWhenUnanswered()
     {
         Connect("ENABLE_KEEPALIVE=1");
         Await("KEEPALIVE_FB", "1");
@@ -174,7 +174,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job10_LogsTheLibrarysWorkAtItsLevel()
+    public void LogsTheLibrarysWorkAtItsLevel()
     {
         var console = new StringWriter();
         var before = Console.Out;
@@ -189,7 +189,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job11_AnotherAmplifierModelGetsNoFeedback()
+    public void AnotherAmplifierModelGetsNoFeedback()
     {
         Connect("AMPLIFIER_MODEL=2");
         Await("DEVICENAME$_FB", "DX Amplifier");
